@@ -112,10 +112,9 @@ namespace Utopia
         /// <returns>String</returns>
         public static string Indent(int indent, string value)
         {
-            // PadLeft takes the total width, not a count of spaces. Indent(6, "abc") gives "
-            // abc", and a value already 6 or more characters long comes back unchanged. A negative
-            // width throws ArgumentOutOfRangeException.
-            return string.IsNullOrEmpty(value) ? string.Empty : value.PadLeft(indent, ' ');
+            // PadLeft takes the total width, so the value's own length is added to the count of
+            // spaces. A negative count throws ArgumentOutOfRangeException.
+            return string.IsNullOrEmpty(value) ? string.Empty : value.PadLeft(value.Length + indent, ' ');
         }
 
         /// <summary>

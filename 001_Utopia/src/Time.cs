@@ -49,7 +49,7 @@ namespace Utopia
             // For positive nth this starts from the 1st of the month. Example: if the 1st is a
             // Wednesday and a Monday is wanted, addDays = -2, and nth = 1 gives -2 + 7 = 5, which
             // is Monday the 6th.
-            DateTime result = new DateTime(year, month + (nth > 0 ? 0 : 1), 1);
+            DateTime result = new DateTime(year, month, 1).AddMonths(nth > 0 ? 0 : 1);
             int addDays = (int)weekDay - (int)result.DayOfWeek;
             return result.AddDays(addDays + ((nth - (addDays < 0 ? 0 : 1)) * 7));
         }

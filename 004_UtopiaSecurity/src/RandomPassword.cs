@@ -78,7 +78,7 @@ namespace Utopia.Security
             int indexLast = indexGroups.Length - 1;
 
             // 随机生成密码的最小或最大的字符数,实际生成的密码可能是主要的长度小于指定的长度
-            char[] chars = min < max ? new char[Math.CryptographicRandomNumber(min, max + 1)] : new char[min];
+            char[] chars = min < max ? new char[Math.CryptographicRandomNumber(min, max)] : new char[min];
 
             for (int i = 0; i < chars.Length; i++)
             {

@@ -105,7 +105,7 @@ namespace Utopia.Validation
             decimal result;
             foreach (var value in values)
             {
-                if (value == null || Integer(values)) return false;
+                if (value == null || Integer(value)) return false;
 
                 // float, double and decimal values are accepted without parsing.
                 if (value.GetType() == typeof (float) || value.GetType() == typeof (decimal) || value.GetType() == typeof (double))

@@ -26,7 +26,7 @@ namespace Utopia.Web.Mvc.Controls
             
             var enumValues = Enum.GetValues(GetEnumType(metadata)).Cast<TValue>();
 
-            var list       = enumValues.Select(i => new SelectListItem()).ToList();
+            var list       = enumValues.Select(i => new SelectListItem { Text = i.ToString(), Value = i.ToString() }).ToList();
 
             list.Insert(0, new SelectListItem {Text = "", Value = ""});
 

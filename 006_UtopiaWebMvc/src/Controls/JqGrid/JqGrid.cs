@@ -71,7 +71,7 @@ namespace Utopia.Web.Mvc.Controls.JqGrid
         public JqGrid<TModel> DataType(JqGridDataType dataType)
         {
             // The enum name is lowercased to match jqGrid's option values, so Json becomes "json".
-            GridProperties.Add("datatype: " + dataType.ToString().ToLower());
+            GridProperties.Add("datatype: '" + dataType.ToString().ToLower() + "'");
 
             return this;
         }
