@@ -60,7 +60,8 @@ namespace Utopia.Stubs
 
         /// <summary>
         /// The HtmlHelper of a view of the model, inside the current request (a GET of / when there
-        /// is none), with client validation on as MVC's default web.config sets it.
+        /// is none), with client validation and unobtrusive JavaScript on as MVC's default
+        /// web.config sets them.
         /// </summary>
         public static HtmlHelper<TModel> Html<TModel>(TModel model)
         {
@@ -69,7 +70,8 @@ namespace Utopia.Stubs
             var controllerContext = new ControllerContext(new RequestContext(context, new RouteData()), new Controller());
             var viewContext = new ViewContext(controllerContext, view, view.ViewData, new TempDataDictionary(), new StringWriter())
             {
-                ClientValidationEnabled = true
+                ClientValidationEnabled = true,
+                UnobtrusiveJavaScriptEnabled = true
             };
             return new HtmlHelper<TModel>(viewContext, view);
         }
