@@ -45,7 +45,14 @@ namespace Utopia.Tests
                 Log.Warn("warn");
                 Log.Error("error {0}{1}", "a", "b");
                 Log.Fatal(new InvalidOperationException("fatal"));
-                Log.Error(new ArgumentException("thrown"));
+                try
+                {
+                    throw new ArgumentException("thrown");
+                }
+                catch (ArgumentException e)
+                {
+                    Log.Error(e);
+                }
                 Log.Error("wrapped {0}", new ArgumentException("inner"), 3);
                 Log.Info("line\r\nbreak\nhere");
             });
@@ -57,6 +64,7 @@ namespace Utopia.Tests
             Assert.Equal(typeof(Exception).ToString(), events[6].Properties["errorType"]);
             Assert.Contains("inner", (string)events[6].Properties["innerException"]);
             Assert.Null(events[5].Properties["innerException"]);
+            Assert.Contains(nameof(EveryLevelReachesTheConfiguredAppender), (string)events[5].Properties["stackTrace"]);
             Assert.Null(events[7].Properties["errorType"]);
             Assert.Null(events[0].Properties["sessionID"]);
             Assert.Null(events[3].Properties["toPage"]);
@@ -65,7 +73,7 @@ namespace Utopia.Tests
         [Fact]
         public void InitializeReadsTheApplicationConfiguration()
         {
-            Log.Initialize(new string[0]);
+            Log.Initialize(new[] { "SECRET" });
             var events = Logged("app", () =>
             {
                 Log.Info("below the threshold");
