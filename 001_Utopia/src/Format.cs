@@ -113,7 +113,7 @@ namespace Utopia
         public static string Indent(int indent, string value)
         {
             // PadLeft takes the total width, so the value's own length is added to the count of
-            // spaces. A negative count throws ArgumentOutOfRangeException.
+            // spaces.
             return string.IsNullOrEmpty(value) ? string.Empty : value.PadLeft(value.Length + indent, ' ');
         }
 

@@ -70,7 +70,8 @@ namespace Utopia.Web.Mvc.Controls.JqGrid
 
         public JqGrid<TModel> DataType(JqGridDataType dataType)
         {
-            // The enum name is lowercased to match jqGrid's option values, so Json becomes "json".
+            // The enum name is lowercased and quoted, as jqGrid takes this option as a string, so
+            // Json becomes 'json'.
             GridProperties.Add("datatype: '" + dataType.ToString().ToLower() + "'");
 
             return this;
