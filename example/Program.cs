@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Security;
-using System.Web;
 using Utopia.Compression;
 using Utopia.Drawing;
 using Utopia.Logging.Web;
@@ -54,7 +53,7 @@ namespace Utopia.Example
 
             Log.Initialize(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log4net.config"));
             Log.Info(text);
-            WebServer.Get("/example", "text=" + HttpUtility.UrlEncode(text));
+            WebServer.Get("/example");
             Log.Error("Inside a request: {0}", text);
             WebServer.End();
 
@@ -63,7 +62,7 @@ namespace Utopia.Example
             {
                 Console.WriteLine("Utopia.Web: attribute {0} = {1}", attribute.Key, attribute.Value);
             }
-            WebServer.Post("/ipn", "txn_id=EXAMPLE-1&payment_status=Completed&item_name=" + HttpUtility.UrlEncode(text));
+            WebServer.Post("/ipn", "txn_id=EXAMPLE-1&payment_status=Completed&item_name=Example+item");
             var ipn = new Ipn();
             var verified = ipn.AuthenticateTransaction();
             Console.WriteLine("Utopia.Web: PayPal IPN for {0}: {1} ({2})", ipn.ItemName, verified ? "payment verified" : "payment not verified", ipn.AuthenticationResponse);
