@@ -25,8 +25,10 @@ namespace Utopia.Security.Cryptography
         /// </summary>
         public static string[] GenerateKeys(int keySize)
         {
-            RSACryptoServiceProvider cryptService = new RSACryptoServiceProvider(keySize);
-            return new string[] { cryptService.ToXmlString(true), cryptService.ToXmlString(false) };
+            using (RSACryptoServiceProvider cryptService = new RSACryptoServiceProvider(keySize))
+            {
+                return new string[] { cryptService.ToXmlString(true), cryptService.ToXmlString(false) };
+            }
         }
 
         /// <summary>
@@ -53,6 +55,7 @@ namespace Utopia.Security.Cryptography
                 sb.Append(Convert.ToBase64String(encdata));
             }
 
+            cryptService.Dispose();
             return sb.ToString();
         }
 
@@ -78,6 +81,7 @@ namespace Utopia.Security.Cryptography
                 ar.AddRange(encdata);
             }
 
+            cryptService.Dispose();
             byte[] resultBytes = ar.ToArray(typeof(Byte)) as Byte[];
             return resultBytes != null ? Encoding.UTF32.GetString(resultBytes) : string.Empty;
         }

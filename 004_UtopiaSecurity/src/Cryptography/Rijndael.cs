@@ -76,7 +76,12 @@ namespace Utopia.Security.Cryptography
             using (CryptoStream cs = new CryptoStream(ms, CreateDecryptor(GenerateSecretKey(password)), CryptoStreamMode.Read))
             {
                 byte[] data = new byte[cipherData.Length];
-                int decryptedByteCount = cs.Read(data, 0, data.Length);
+                int decryptedByteCount = 0, bytesRead;
+                // A read may return fewer bytes than are left, so read until the stream ends.
+                while ((bytesRead = cs.Read(data, decryptedByteCount, data.Length - decryptedByteCount)) > 0)
+                {
+                    decryptedByteCount += bytesRead;
+                }
                 return Encoding.Unicode.GetString(data, 0, decryptedByteCount);
             }
         }
