@@ -50,6 +50,7 @@ namespace Utopia
                 cryptoResult.GetBytes(bytes);
                 resultInt = BitConverter.ToUInt32(bytes, 0);
             } while (!(resultInt < maxRandom));
+            cryptoResult.Dispose();
             // The result lies between min and the caller's original max, both inclusive.
             return (int)(resultInt % (max - min)) + min;
         }

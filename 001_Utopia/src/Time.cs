@@ -15,12 +15,12 @@ namespace Utopia
         /// <returns>Integer</returns>
         public static int YearsElapsed(DateTime fromDate, DateTime toDate)
         {
-            // TimeSpan.Days counts whole days only, so any partial day is dropped.
-            var result = toDate - fromDate;
-            // Dividing by 365.25 averages out leap years. Example: 2000-01-01 to 2013-01-01 is
-            // 4749 days, and 4749 / 365.25 = 13.002, which gives 13.
-            double yearsElapsed = result.Days / 365.25;
-            return (int)System.Math.Truncate(yearsElapsed);
+            // A year counts once its anniversary is reached, so 2001-01-01 to 2002-01-01 gives 1
+            // and 2000-01-02 to 2012-12-31 gives 12. A backward span gives the same count negated.
+            int yearsElapsed = toDate.Year - fromDate.Year;
+            if (yearsElapsed > 0 && fromDate.AddYears(yearsElapsed) > toDate) yearsElapsed--;
+            if (yearsElapsed < 0 && fromDate.AddYears(yearsElapsed) < toDate) yearsElapsed++;
+            return yearsElapsed;
         }
 
         /// <summary>
@@ -51,7 +51,8 @@ namespace Utopia
             // is Monday the 6th.
             DateTime result = new DateTime(year, month, 1).AddMonths(nth > 0 ? 0 : 1);
             int addDays = (int)weekDay - (int)result.DayOfWeek;
-            return result.AddDays(addDays + ((nth - (addDays < 0 ? 0 : 1)) * 7));
+            // A negative nth counts back from the next month's first such day, so -1 is the last.
+            return result.AddDays(addDays + ((nth + (nth < 0 ? 1 : 0) - (addDays < 0 ? 0 : 1)) * 7));
         }
 
     }

@@ -159,6 +159,7 @@ namespace Utopia.Tests
         {
             Assert.Equal(13, Time.YearsElapsed(new DateTime(2000, 1, 1), new DateTime(2013, 1, 1)));
             Assert.Equal(12, Time.YearsElapsed(new DateTime(2000, 1, 2), new DateTime(2012, 12, 31)));
+            Assert.Equal(1, Time.YearsElapsed(new DateTime(2001, 1, 1), new DateTime(2002, 1, 1)));
             Assert.Equal(0, Time.DaysElapsed(new DateTime(2021, 1, 1), new DateTime(2021, 1, 1, 23, 0, 0)));
             Assert.Equal(-2, Time.DaysElapsed(new DateTime(2021, 1, 3), new DateTime(2021, 1, 1)));
             Assert.Equal(new DateTime(2021, 12, 6), Time.NthWeekDay(1, DayOfWeek.Monday, 2021, 12));
@@ -167,6 +168,8 @@ namespace Utopia.Tests
             Assert.Equal(new DateTime(2021, 11, 29), Time.NthWeekDay(0, DayOfWeek.Monday, 2021, 11));
             Assert.Equal(new DateTime(2021, 12, 27), Time.NthWeekDay(0, DayOfWeek.Monday, 2021, 12));
             Assert.Equal(new DateTime(2021, 12, 31), Time.NthWeekDay(0, DayOfWeek.Friday, 2021, 12));
+            Assert.Equal(new DateTime(2021, 12, 27), Time.NthWeekDay(-1, DayOfWeek.Monday, 2021, 12));
+            Assert.Equal(new DateTime(2021, 12, 25), Time.NthWeekDay(-1, DayOfWeek.Saturday, 2021, 12));
         }
 
         [Fact]
@@ -181,6 +184,7 @@ namespace Utopia.Tests
             Assert.False(Validate.Alpha("abc1"));
             Assert.True(Validate.WebsiteUrl("http://example.com/a?b=c"));
             Assert.False(Validate.WebsiteUrl(null));
+            Assert.False(Validate.WebsiteUrl("some text here"));
             Assert.True(Validate.SocialSecurityNumber("123-45-6789"));
             Assert.False(Validate.SocialSecurityNumber("000-45-6789"));
             Assert.False(Validate.SocialSecurityNumber("123456789"));

@@ -50,7 +50,7 @@ namespace Utopia.Validation
         /// <returns>Boolean</returns>
         public static bool WebsiteUrl(string url)
         {
-            return !string.IsNullOrEmpty(url) && Regex.IsMatch(url, @"(([a-zA-Z][0-9a-zA-Z+\-\.]*:)?/{0,2}[0-9a-zA-Z;/?:@&=+$\.\-_!~*'()%]+)?(#[0-9a-zA-Z;/?:@&=+$\.\-_!~*'()%]+)?", RegexOptions.IgnoreCase);
+            return !string.IsNullOrEmpty(url) && Regex.IsMatch(url, @"^(([a-zA-Z][0-9a-zA-Z+\-\.]*:)?/{0,2}[0-9a-zA-Z;/?:@&=+$\.\-_!~*'()%]+)?(#[0-9a-zA-Z;/?:@&=+$\.\-_!~*'()%]+)?$", RegexOptions.IgnoreCase);
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace Utopia.Validation
         /// <returns>Boolean</returns>
         public static bool Coppa(int month, int day, int year)
         {
-            // Age is whole years from YearsElapsed (days / 365.25) up to today's date.
+            // Age is the whole years from YearsElapsed up to today's date.
             return Time.YearsElapsed(new DateTime(year, month, day), DateTime.Today) >= 13;
         }
 
