@@ -105,6 +105,11 @@ namespace Utopia.Tests
             Assert.Contains("hidegrid: false\n", plain);
             Assert.DoesNotContain("pager", plain);
             Assert.DoesNotContain("sortname", plain);
+
+            var quoted = _utopia.JqGrid("q").Caption("Ann's").ShowRecordCount("Ann's {2}").Columns(c => c.Add("a").Caption("Ann's")).ToHtmlString();
+            Assert.Contains("caption: 'Ann\\u0027s'", quoted);
+            Assert.Contains("recordtext: 'Ann\\u0027s {2}'", quoted);
+            Assert.Contains("colNames: ['Ann\\u0027s']", quoted);
         }
 
         [Fact]

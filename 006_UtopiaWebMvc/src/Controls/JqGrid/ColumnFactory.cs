@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Web;
 
 namespace Utopia.Web.Mvc.Controls.JqGrid
 {
@@ -28,8 +29,9 @@ namespace Utopia.Web.Mvc.Controls.JqGrid
         internal string RenderCaptions()
         {
             // Aggregate without a seed throws on an empty list, so at least one column is
-            // required. Captions "A" and "B" give 'A', 'B'.
-            return "'" + Columns.Select(c => c.ColumnCaption).Aggregate((a, b) => a + "', '" + b) + "'";
+            // required. Captions "A" and "B" give 'A', 'B', and each is escaped for a JavaScript
+            // string, so "Ann's" gives 'Ann\u0027s'.
+            return "'" + Columns.Select(c => HttpUtility.JavaScriptStringEncode(c.ColumnCaption)).Aggregate((a, b) => a + "', '" + b) + "'";
         }
 
         internal string RenderModel()

@@ -43,7 +43,7 @@ namespace Utopia.Web.Mvc.Controls.JqGrid
 
         public JqGrid<TModel> Caption(string caption)
         {
-            GridProperties.Add("caption: '" + caption + "'");
+            GridProperties.Add("caption: '" + HttpUtility.JavaScriptStringEncode(caption) + "'");
 
             return this;
         }
@@ -117,7 +117,7 @@ namespace Utopia.Web.Mvc.Controls.JqGrid
         {
             GridProperties.Add("viewrecords: true");
 
-            GridProperties.Add("recordtext: '" + format + "'");
+            GridProperties.Add("recordtext: '" + HttpUtility.JavaScriptStringEncode(format) + "'");
 
             return this;
         }
